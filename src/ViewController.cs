@@ -58,6 +58,9 @@ namespace MsgViewer
             try
             {
                 //on start, load data from the tree
+                // The synthetic root is created here, before the data source is handed it:
+                // AwakeFromNib runs before ViewDidLoad.
+                nodeTree = new Node("Desktop", "DesktopRoot", "", 0, 0);
                 treeDataSourceObj = new TreeDataSource(nodeTree); //fill the root node in the tree
                 TreeOutlineView.DataSource = treeDataSourceObj;
                 TreeOutlineView.Delegate = new TreeDelegate(treeDataSourceObj);
@@ -94,19 +97,6 @@ namespace MsgViewer
             {
                 string strErrorMessage = String.Format("{0} exception caught", ex);
                 Log.WriteErrorLog(" " + strErrorMessage + " in VC.VDL0202");
-            }
-
-            try
-            {
-                // The synthetic root must exist before AwakeFromNib's data source sees it. Here it
-                // is created in ViewDidLoad, and AwakeFromNib passes nodeTree to TreeDataSource,
-                // so the order depends on the storyboard load sequence.
-                nodeTree = new Node("Desktop", "DesktopRoot", "", 0, 0);
-            }
-            catch (Exception ex)
-            {
-                string strErrorMessage = String.Format("{0} exception caught", ex);
-                Log.WriteErrorLog(" " + strErrorMessage + " in VC.VDL03");
             }
 
             // The root has no parent, which marks it as the top. DeleteNodes also refuses to
