@@ -1334,7 +1334,7 @@ namespace MsgViewer
                                     // The right-hand table shows the node last clicked. If that
                                     // node is removed, the table and footer are cleared so they no
                                     // longer list files from a node that has left the tree.
-                                    if (node.Name == curSelectedRowName)
+                                    if (node.FullName == curSelectedRowName)
                                     {
                                         tableDataSourceObj.TableList.Clear();
                                         RPaneTable.ReloadData();
@@ -2726,7 +2726,7 @@ namespace MsgViewer
                 RPaneTable.ReloadData();
 
                 // curSelectedRowName holds the FullName of the clicked node. DeleteNodes compares
-                // it with node Name, and the export log prints it as the source path.
+                // it with the removed node's FullName, and the export log prints it as the source path.
                 Node selectedNode = (Node)TreeOutlineView.ItemAtRow(r);
                 curSelectedRowName = selectedNode.FullName;
 
