@@ -856,10 +856,10 @@ namespace MsgViewer
                 int iRes = 0;
                 string strCnt = "1";
 
-                // The number parsed here picks the page-counting path below. Characters 5 and 6 of
-                // the OS version string are read as an integer, and any parse failure is caught by
-                // the outer handler, which then produces no table row.
-                var osVer = Int32.Parse(Environment.OSVersion.ToString().Substring(5, 2));
+                // The number parsed here picks the page-counting path below. On a Mac, characters 5
+                // and 6 of the OS version string are read as an integer; elsewhere the version string
+                // is not a Mac's, and Magick.NET counts the pages.
+                var osVer = OperatingSystem.IsMacOS() ? Int32.Parse(Environment.OSVersion.ToString().Substring(5, 2)) : 18;
 
                 // To support all versions of Mac
                 string strSavingPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);  // Desktop dir
@@ -967,9 +967,10 @@ namespace MsgViewer
                 tableDataSourceObj.TableList.Clear();
 
                 // Size is the raw byte length, and the dates use the current culture's default
-                // format. The export headers say "Bytes" to match.
+                // format, in the headers' order: modified, created, accessed. The export headers say
+                // "Bytes" to match.
                 tableDataSourceObj.TableList.Add(new Table("1", fileInfo.Name, strCnt, fileInfo.Length.ToString(),
-                    fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.LastWriteTime.ToString(), fileInfo.FullName));
+                    fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName));
 
                 BeginInvokeOnMainThread(() =>
                 {
@@ -1073,7 +1074,7 @@ namespace MsgViewer
 
                     // The version is reparsed for every file, giving the same branch each time
                     // within one scan.
-                    var osVer = Int32.Parse(Environment.OSVersion.ToString().Substring(5, 2));
+                    var osVer = OperatingSystem.IsMacOS() ? Int32.Parse(Environment.OSVersion.ToString().Substring(5, 2)) : 18;
 
                     if (osVer < 18)
                     {
@@ -1167,7 +1168,7 @@ namespace MsgViewer
                     // Rows are numbered from 1 in enumeration order, so numbering follows the file
                     // system's order rather than a sort.
                     tableDataSourceObj.TableList.Add(new Table(iSlNo.ToString(), fileInfo.Name, strCnt,fileInfo.Length.ToString(),
-                    fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.LastWriteTime.ToString(), fileInfo.FullName));
+                    fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName));
 
                     BeginInvokeOnMainThread(() =>
                     {
