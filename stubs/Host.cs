@@ -134,10 +134,16 @@ namespace AppKit
         NSApplicationDelegate appDelegate;
         NSViewController mainController;
         NSWindow window;
+        int iOthersBusy;
 
         internal void Run()
         {
             current = this;
+            iOthersBusy = Enumerable.Range(0, 10).Min(i =>
+            {
+                Thread.Sleep(1);
+                return BusyThreads();
+            });
             XDocument plist = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Info.plist"));
             string storyboardName = plist.Descendants("key").First(k => k.Value == "NSMainStoryboardFile").ElementsAfterSelf().First().Value;
             loader = NSStoryboard.FromName(storyboardName, null).Loader;
@@ -191,15 +197,20 @@ namespace AppKit
             return line;
         }
 
-        // Runs what BeginInvokeOnMainThread queued until nothing is queued and no thread-pool thread is busy but this one.
-        static void WaitUntilIdle()
+        static int BusyThreads()
+        {
+            ThreadPool.GetMaxThreads(out int iMax, out _);
+            ThreadPool.GetAvailableThreads(out int iAvailable, out _);
+            return iMax - iAvailable;
+        }
+
+        // Runs what BeginInvokeOnMainThread queued until nothing is queued and no thread-pool thread is busy but
+        // those that were busy before the program started (the loop's own, or a test runner's).
+        void WaitUntilIdle()
         {
             while (true)
             {
-                ThreadPool.GetMaxThreads(out int iMax, out _);
-                ThreadPool.GetAvailableThreads(out int iAvailable, out _);
-                int iBusy = iMax - iAvailable - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-                bool bBusy = ThreadPool.PendingWorkItemCount > 0 || iBusy > 0;
+                bool bBusy = ThreadPool.PendingWorkItemCount > 0 || BusyThreads() > iOthersBusy;
 
                 if (NSObject.MainQueue.TryTake(out Action action, bBusy ? 10 : 0))
                 {
