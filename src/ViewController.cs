@@ -2433,7 +2433,7 @@ namespace MsgViewer
 
                     try
                     {
-                        System.Diagnostics.Process.Start(logFileName);
+                        System.Diagnostics.Process.Start(new ProcessStartInfo(logFileName) { UseShellExecute = true });
 
                     }
                     catch (Exception ex)
@@ -2446,7 +2446,7 @@ namespace MsgViewer
                 try
                 {
                      // The folder is opened after the alert closes, whichever button was pressed.
-                     System.Diagnostics.Process.Start(strDestPath);
+                     System.Diagnostics.Process.Start(new ProcessStartInfo(strDestPath) { UseShellExecute = true });
                 }
                 catch (Exception ex)
                 {
@@ -2488,7 +2488,7 @@ namespace MsgViewer
 
                     try
                     {
-                        System.Diagnostics.Process.Start(logFileName);
+                        System.Diagnostics.Process.Start(new ProcessStartInfo(logFileName) { UseShellExecute = true });
 
                     }
                     catch (Exception ex)
@@ -2500,7 +2500,7 @@ namespace MsgViewer
 
                 try
                 {
-                    System.Diagnostics.Process.Start(strDestPath);
+                    System.Diagnostics.Process.Start(new ProcessStartInfo(strDestPath) { UseShellExecute = true });
                 }
                 catch (Exception ex)
                 {
