@@ -17,15 +17,13 @@ namespace AppKit
     public enum NSAlertButtonReturn
     {
         First = 1000,
-        Second = 1001,
-        Third = 1002
+        Second = 1001
     }
 
     public enum NSAlertStyle
     {
         Warning = 0,
-        Informational = 1,
-        Critical = 2
+        Informational = 1
     }
 
     public enum NSImageName

@@ -103,15 +103,6 @@ namespace Foundation
 
     public class NSNotification : NSObject
     {
-        internal NSNotification(string name, NSObject obj)
-        {
-            Name = name;
-            Object = obj;
-        }
-
-        public string Name { get; }
-
-        public NSObject Object { get; }
     }
 
     public class NSNotificationCenter : NSObject
@@ -142,7 +133,7 @@ namespace Foundation
 
             foreach (var observer in matching)
             {
-                observer.Value(new NSNotification(name, obj));
+                observer.Value(new NSNotification());
             }
         }
     }

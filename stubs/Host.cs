@@ -167,7 +167,7 @@ namespace AppKit
 
             mainController.ViewDidLoad();
             mainController.ViewWillAppear();
-            appDelegate.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", null));
+            appDelegate.DidFinishLaunching(new NSNotification());
             Console.WriteLine("menu: " + string.Join(" | ", menu.Select(m => m.Key)));
 
             string line = "";
