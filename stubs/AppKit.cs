@@ -302,9 +302,9 @@ namespace AppKit
             }
         }
 
-        internal NSView ViewForRow(int row)
+        internal NSView ViewForItem(NSObject item)
         {
-            return Delegate?.GetView(this, Columns.FirstOrDefault(), ItemAtRow(row));
+            return Delegate?.GetView(this, Columns.FirstOrDefault(), item);
         }
 
         internal override IEnumerable<string> Render()
@@ -313,7 +313,7 @@ namespace AppKit
 
             for (int row = 0; row < rows.Count; row++)
             {
-                yield return row.ToString().PadLeft(3) + " " + new string(' ', 2 * rows[row].Value) + CellText(ViewForRow(row));
+                yield return row.ToString().PadLeft(3) + " " + new string(' ', 2 * rows[row].Value) + CellText(ViewForItem(rows[row].Key));
             }
         }
     }

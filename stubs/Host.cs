@@ -317,7 +317,7 @@ namespace AppKit
                 case "click":
                     SendAction((NSControl)control);
                     break;
-                case "check" when control is NSOutlineView outline && bRow && outline.ViewForRow(iRow) is NSButton checkbox:
+                case "check" when control is NSOutlineView outline && bRow && outline.ViewForItem(outline.ItemAtRow(iRow)) is NSButton checkbox:
                     checkbox.Click();
                     outline.ReloadData();
                     break;
