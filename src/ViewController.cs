@@ -1791,13 +1791,14 @@ namespace MsgViewer
 
                         try
                         {
-                            // The StreamWriter has flushed its bytes into the MemoryStream, but
-                            // the stream position is at the end. Aspose.Words must read the whole
-                            // stream from the start for the HTML to load.
+                            // The StreamWriter has flushed its bytes into the MemoryStream, which
+                            // leaves the stream position at the end. The stream is rewound, since
+                            // Aspose.Words reads the HTML from the current position.
                             MemoryStream stream = new MemoryStream();
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             // Aspose.Words detects the input as HTML from its content and converts
                             // it to the target SaveFormat. The same pattern repeats for each
@@ -1868,6 +1869,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             doc.Save(strSavingPath, SaveFormat.Docx);
@@ -1935,6 +1937,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             doc.Save(strSavingPath, SaveFormat.Pdf);
@@ -2002,6 +2005,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             // Saving as Text keeps the table's text content without markup.
@@ -2070,6 +2074,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             // Image formats render the document as a picture of the table.
@@ -2138,6 +2143,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             doc.Save(strSavingPath, SaveFormat.Jpeg);
@@ -2205,6 +2211,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             doc.Save(strSavingPath, SaveFormat.Gif);
@@ -2325,6 +2332,7 @@ namespace MsgViewer
                             StreamWriter writer = new StreamWriter(stream);
                             writer.Write(strRow);
                             writer.Flush();
+                            stream.Position = 0;
 
                             Document doc = new Document(stream);
                             doc.Save(strSavingPath, SaveFormat.Rtf);

@@ -25,9 +25,9 @@ namespace Aspose.Words
     {
         readonly string html;
 
+        // Reads the document from where the stream stands, as Aspose.Words does.
         public Document(Stream stream)
         {
-            stream.Position = 0;
             html = new StreamReader(stream).ReadToEnd();
         }
 
