@@ -655,9 +655,10 @@ namespace MsgViewer
                     {
                         RefreshTree();
                     });
-
-                    AddFolderFlag = 0;
                 }
+
+                // The guard is released only once every chosen folder has been added.
+                AddFolderFlag = 0;
 
                 BeginInvokeOnMainThread(() =>
                 {
