@@ -17,6 +17,8 @@ namespace MsgViewer
         protected Node nodeTree;
         TreeDataSource treeDataSourceObj;
         TableDataSource tableDataSourceObj;
+        // The listing worker started by the last click; only its rows reach the table.
+        BackgroundWorker tableWorker;
         int AddFolderFlag;
         bool downFlag;
         public List<string> inputList = new List<string>();
@@ -964,14 +966,20 @@ namespace MsgViewer
                 }
 
                 // A single-file selection always replaces the table with exactly one row, numbered
-                // "1".
-                tableDataSourceObj.TableList.Clear();
+                // "1". The table is changed on the main thread, and only by the listing last started.
+                BeginInvokeOnMainThread(() =>
+                {
+                    if (sender == tableWorker)
+                    {
+                        tableDataSourceObj.TableList.Clear();
 
-                // Size is the raw byte length, and the dates use the current culture's default
-                // format, in the headers' order: modified, created, accessed. The export headers say
-                // "Bytes" to match.
-                tableDataSourceObj.TableList.Add(new Table("1", fileInfo.Name, strCnt, fileInfo.Length.ToString(),
-                    fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName));
+                        // Size is the raw byte length, and the dates use the current culture's default
+                        // format, in the headers' order: modified, created, accessed. The export headers say
+                        // "Bytes" to match.
+                        tableDataSourceObj.TableList.Add(new Table("1", fileInfo.Name, strCnt, fileInfo.Length.ToString(),
+                            fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName));
+                    }
+                });
 
                 BeginInvokeOnMainThread(() =>
                 {
@@ -1054,15 +1062,18 @@ namespace MsgViewer
                 string strSavingPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);  // Desktop dir
                 strSavingPath = strSavingPath + "/TalsaTix/" + Constants.PRODUCTNAMEDIR;
 
-                // TableList is filled from this worker thread while the main thread reloads the
-                // table from queued calls. Rows and the reload can interleave, which is why a
-                // reload is queued after each row.
-                tableDataSourceObj.TableList.Clear();
+                // TableList is changed only on the main thread, through queued calls, and only
+                // while this worker is the listing last started; a reload is queued after each row.
                 int iSlNo = 1;
                 iDisplayCount = 0;
 
                 BeginInvokeOnMainThread(() =>
                 {
+                    if (sender == tableWorker)
+                    {
+                        tableDataSourceObj.TableList.Clear();
+                    }
+
                     UpdateFileLoadingText();
                 });
 
@@ -1168,11 +1179,16 @@ namespace MsgViewer
 
                     // Rows are numbered from 1 in enumeration order, so numbering follows the file
                     // system's order rather than a sort.
-                    tableDataSourceObj.TableList.Add(new Table(iSlNo.ToString(), fileInfo.Name, strCnt,fileInfo.Length.ToString(),
-                    fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName));
+                    Table row = new Table(iSlNo.ToString(), fileInfo.Name, strCnt,fileInfo.Length.ToString(),
+                    fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName);
 
                     BeginInvokeOnMainThread(() =>
                     {
+                        if (sender == tableWorker)
+                        {
+                            tableDataSourceObj.TableList.Add(row);
+                        }
+
                         RefreshTable();
                     });
 
@@ -1338,6 +1354,7 @@ namespace MsgViewer
                                     // longer list files from a node that has left the tree.
                                     if (node.FullName == curSelectedRowName)
                                     {
+                                        tableWorker = null;
                                         tableDataSourceObj.TableList.Clear();
                                         RPaneTable.ReloadData();
                                         ResetFooterStatus();
@@ -2724,6 +2741,7 @@ namespace MsgViewer
                 if (r <= 0)
                 {
                     FooterLabelText.StringValue = "Files: 0";
+                    tableWorker = null;
                     tableDataSourceObj.TableList.Clear();
                     RPaneTable.ReloadData();
                     return;
@@ -2744,6 +2762,7 @@ namespace MsgViewer
                 {
                     var processChildData = new BackgroundWorker();
                     processChildData.DoWork += new DoWorkEventHandler(DisplayFileInTable);
+                    tableWorker = processChildData;
                     // For file nodes, Name is passed as the path; AddFiles sets Name and FullName
                     // to the same full path, so the file can be opened from it.
                     processChildData.RunWorkerAsync(selectedNode.Name);
@@ -2752,6 +2771,7 @@ namespace MsgViewer
                 {
                     var processChildData = new BackgroundWorker();
                     processChildData.DoWork += new DoWorkEventHandler(DisplayFolderFileInTable);
+                    tableWorker = processChildData;
                     // Folder nodes pass FullName because their Name is only the last path
                     // component.
                     processChildData.RunWorkerAsync(selectedNode.FullName);
