@@ -898,10 +898,11 @@ namespace MsgViewer
 
                     // identify prints "%p " once per page, so the output is one space-separated
                     // token per page. Splitting on spaces leaves one empty trailing item, hence
-                    // Length - 1. For example, "0 1 2 " splits into 4 items, giving 3 pages.
-                    string strArgs = " -format \"%p \" ";
-                    strArgs = strArgs + strTstFile + " | wc -w";
-                    startInfo.Arguments = strArgs;
+                    // Length - 1. For example, "0 1 2 " splits into 4 items, giving 3 pages. The
+                    // arguments go as a list, so a path with spaces stays one argument.
+                    startInfo.ArgumentList.Add("-format");
+                    startInfo.ArgumentList.Add("%p ");
+                    startInfo.ArgumentList.Add(strTstFile);
 
                     startInfo.RedirectStandardOutput = true;
 
@@ -1111,9 +1112,9 @@ namespace MsgViewer
                             File.Copy(fileName, strTstFile);
                         }
 
-                        string strArgs = " -format \"%p \" ";
-                        strArgs = strArgs + strTstFile + " | wc -w";
-                        startInfo.Arguments = strArgs;
+                        startInfo.ArgumentList.Add("-format");
+                        startInfo.ArgumentList.Add("%p ");
+                        startInfo.ArgumentList.Add(strTstFile);
 
                         startInfo.RedirectStandardOutput = true;
 
