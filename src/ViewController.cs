@@ -2272,16 +2272,16 @@ namespace MsgViewer
                         {
                             row = string.Empty;
 
-                            // Every field is wrapped in double quotes, but quotes inside a value
-                            // are not doubled.
+                            // Every field is wrapped in double quotes, and a quote inside a file
+                            // name or path is doubled.
                             row += qu.ToString() + itm.FirstColumn + qu.ToString() + co.ToString();
-                            row += qu.ToString() + itm.SecondColumn + qu.ToString() + co.ToString();
+                            row += qu.ToString() + itm.SecondColumn.Replace("\"", "\"\"") + qu.ToString() + co.ToString();
                             row += qu.ToString() + itm.ThirdColumn + qu.ToString() + co.ToString();
                             row += qu.ToString() + itm.ForthColumn + qu.ToString() + co.ToString();
                             row += qu.ToString() + itm.FifthColumn + qu.ToString() + co.ToString();
                             row += qu.ToString() + itm.SixthColumn + qu.ToString() + co.ToString();
                             row += qu.ToString() + itm.SeventhColumn + qu.ToString() + co.ToString();
-                            row += qu.ToString() + itm.EightColumn + qu.ToString();
+                            row += qu.ToString() + itm.EightColumn.Replace("\"", "\"\"") + qu.ToString();
 
                             // Each row opens and appends to the file twice, so large tables cost
                             // two file opens per row.
