@@ -571,8 +571,8 @@ namespace MsgViewer
                     string strFileName2 = strFileName;
 
                     // The "already exists" alert appears only when a single folder was chosen.
-                    // With several folders selected, duplicates are not skipped by this check and
-                    // continue into the list.
+                    // With several folders selected, one already added is skipped without an
+                    // alert, as Add Files does.
                     if (FindFileInInputList(strFileName) == true && nSArrays.Length == 1)
                     {
                         // FillDataForTree runs on a worker thread, so every AppKit call (alerts,
@@ -596,6 +596,11 @@ namespace MsgViewer
                         });
 
                         return;
+                    }
+
+                    if (FindFileInInputList(strFileName) == true)
+                    {
+                        continue;
                     }
 
                     //To compute folder name & root name
