@@ -279,7 +279,7 @@ namespace MsgViewer
                     return;
                 }
 
-                if (result == (nint)(int)NSModalResponse.OK)
+                if (result == (int)NSModalResponse.OK)
                 {
                     NSUrl[] nSArray = dlg.Urls;
 
@@ -340,7 +340,7 @@ namespace MsgViewer
                         }
                     }
                 }
-                else if (result != (nint)(int)NSModalResponse.Cancel)
+                else if (result != (int)NSModalResponse.Cancel)
                 {
                     Log.WriteErrorLog("result = 0 in VC.AF04");
 
@@ -481,7 +481,7 @@ namespace MsgViewer
                     return;
                 }
 
-                if (result == (nint)(int)NSModalResponse.OK)
+                if (result == (int)NSModalResponse.OK)
                 {
                     ShowProgressBar();
                     FooterLabelText.StringValue = "Loading";
@@ -514,7 +514,7 @@ namespace MsgViewer
                     return;
                 }
 
-                if (result != (nint)(int)NSModalResponse.Cancel)
+                if (result != (int)NSModalResponse.Cancel)
                 {
                     Log.WriteErrorLog("result = 0 in VC.AFOL04");
 
@@ -1252,7 +1252,7 @@ namespace MsgViewer
 
                     // The buttons are added Yes then No, so the second button is No and cancels
                     // the removal.
-                    if (alert1.RunModal() == (nint)(int)NSAlertButtonReturn.Second)
+                    if (alert1.RunModal() == (int)NSAlertButtonReturn.Second)
                     {
                         return;
                     }
@@ -2457,7 +2457,7 @@ namespace MsgViewer
 
                 // Ok opens the saving log in its default app. The export folder is opened in both
                 // cases.
-                if (alert1.RunModal() == (nint)(int)NSAlertButtonReturn.First)
+                if (alert1.RunModal() == (int)NSAlertButtonReturn.First)
                 {
                     string logFileName;
                     logFileName = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);  // Desktop dir
@@ -2512,7 +2512,7 @@ namespace MsgViewer
                 alert1.AddButton("Cancel");
 
                 // Same flow as OnExportComplete, but for an export that threw before finishing.
-                if (alert1.RunModal() == (nint)(int)NSAlertButtonReturn.First)
+                if (alert1.RunModal() == (int)NSAlertButtonReturn.First)
                 {
                     string logFileName;
                     logFileName = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);  // Desktop dir
@@ -2723,7 +2723,7 @@ namespace MsgViewer
                 alert1.AddButton("Cancel");
 
                 // bStopFlag is set only on Ok; Cancel leaves any running work untouched.
-                if (alert1.RunModal() == (nint)(int)NSAlertButtonReturn.First)
+                if (alert1.RunModal() == (int)NSAlertButtonReturn.First)
                 {
                     bStopFlag = true;
                 }
