@@ -29,22 +29,13 @@ namespace MsgViewer
         // 1 normal, 2 marked for removal.
         public int State { get; set; }
 
-        public List<Node> leaf { get; } = new List<Node>();
-
-        // The same child list as leaf, under the name that the adding code uses.
-        public List<Node> NodeList
-        {
-            get
-            {
-                return leaf;
-            }
-        }
+        public List<Node> NodeList { get; } = new List<Node>();
 
         public bool HasChildren
         {
             get
             {
-                return leaf.Count > 0;
+                return NodeList.Count > 0;
             }
         }
     }

@@ -230,7 +230,7 @@ namespace MsgViewer
 
                 if (nodeTree.HasChildren)
                 {
-                    foreach (Node node in nodeTree.leaf)
+                    foreach (Node node in nodeTree.NodeList)
                     {
                         TreeOutlineView.ExpandItem(node, false);
                     }
@@ -741,7 +741,7 @@ namespace MsgViewer
                     // innermost call, which leaves that branch partly filled while the rest of the
                     // walk continues.
                     AddSubDir(curdir, obj, root2);
-                    nn.leaf.Add(obj);
+                    nn.NodeList.Add(obj);
                 }
             }
             catch (Exception ex)
@@ -1307,7 +1307,7 @@ namespace MsgViewer
 
                 if (node.HasChildren)
                 {
-                    foreach (Node childNode in node.leaf)
+                    foreach (Node childNode in node.NodeList)
                     {
                         CheckForDeleteNodeSelection(childNode, ref bFlag);
                     }
@@ -1345,7 +1345,7 @@ namespace MsgViewer
                         // nodeIndex counts positions in the parent's child list so the matched
                         // child can be removed by index. It advances only when no match is found,
                         // so on a match it equals the matched child's position.
-                        foreach (Node childNode in node.Parent.leaf)
+                        foreach (Node childNode in node.Parent.NodeList)
                         {
                             if (childNode.State == 2)
                             {
@@ -1384,7 +1384,7 @@ namespace MsgViewer
 
                 if (node.HasChildren)
                 {
-                    foreach (Node childNode in node.leaf)
+                    foreach (Node childNode in node.NodeList)
                     {
                         DeleteNodes(childNode);
                     }
@@ -1405,7 +1405,7 @@ namespace MsgViewer
 
                 if (node.HasChildren)
                 {
-                    foreach (Node childNode in node.leaf)
+                    foreach (Node childNode in node.NodeList)
                     {
                         ResetNodes(childNode);
                     }
