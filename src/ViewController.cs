@@ -28,7 +28,7 @@ namespace MsgViewer
         public List<string> inputListFinRoot = new List<string>();
         public List<int> TotFilesPerFolderCountList = new List<int>();
 
-        NSUrl[] nSArrays;
+        NSUrl[] folderUrls;
         int removeFlag;
 
         int curSelectedRow;
@@ -281,9 +281,9 @@ namespace MsgViewer
 
                 if (result == (int)NSModalResponse.OK)
                 {
-                    NSUrl[] nSArray = dlg.Urls;
+                    NSUrl[] urls = dlg.Urls;
 
-                    if (nSArray.Length == 0)
+                    if (urls.Length == 0)
                     {
                         Log.WriteErrorLog("dlg.Urls size is 0 in VC.AF02");
 
@@ -297,15 +297,15 @@ namespace MsgViewer
                         return;
                     }
 
-                    foreach (NSUrl NSU in nSArray)
+                    foreach (NSUrl url in urls)
                     {
-                        string strFileName = NSU.Path;
+                        string strFileName = url.Path;
 
                         // Duplicates are compared by exact path string. An already-added file is
                         // skipped silently unless it was the only file selected.
                         if (FindFileInInputList(strFileName) == true)
                         {
-                            if (nSArray.Length == 1)
+                            if (urls.Length == 1)
                             {
                                 new NSAlert()
                                 {
@@ -485,9 +485,9 @@ namespace MsgViewer
                 {
                     ShowProgressBar();
                     FooterLabelText.StringValue = "Loading";
-                    nSArrays = dlg.Urls;
+                    folderUrls = dlg.Urls;
 
-                    if (nSArrays.Length == 0)
+                    if (folderUrls.Length == 0)
                     {
                         Log.WriteErrorLog("dlg.Urls size is 0 in VC.AFOL02");
 
@@ -565,15 +565,15 @@ namespace MsgViewer
         {
             try
             {
-                foreach (NSUrl NSU in nSArrays)
+                foreach (NSUrl url in folderUrls)
                 {
-                    string strFileName = NSU.Path;
+                    string strFileName = url.Path;
                     string strFileName2 = strFileName;
 
                     // The "already exists" alert appears only when a single folder was chosen.
                     // With several folders selected, one already added is skipped without an
                     // alert, as Add Files does.
-                    if (FindFileInInputList(strFileName) == true && nSArrays.Length == 1)
+                    if (FindFileInInputList(strFileName) == true && folderUrls.Length == 1)
                     {
                         // FillDataForTree runs on a worker thread, so every AppKit call (alerts,
                         // progress bar, footer, tree reload) is posted to the main thread rather
@@ -1571,7 +1571,7 @@ namespace MsgViewer
         /// stop. It is set when the table is empty or the product type is the demo value "1", so
         /// export needs a non-empty table and a non-demo product.
         /// </summary>
-        public void FromSaveDlgPrep(NSNotification nSNotification)
+        public void FromSaveDlgPrep(NSNotification notification)
         {
             try
             {
@@ -1620,7 +1620,7 @@ namespace MsgViewer
             }
         }
 
-        public void FromSaveDlg(NSNotification nSNotification)
+        public void FromSaveDlg(NSNotification notification)
         {
             try
             {
