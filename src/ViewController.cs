@@ -1656,9 +1656,9 @@ namespace MsgViewer
 
             // The report is built off the main thread. Progress and completion reach the UI only
             // through BeginInvokeOnMainThread.
-            var processChildData = new BackgroundWorker();
-            processChildData.DoWork += new DoWorkEventHandler(bkThreadSavingTiffReport);
-            processChildData.RunWorkerAsync();
+            var exportWorker = new BackgroundWorker();
+            exportWorker.DoWork += new DoWorkEventHandler(bkThreadSavingTiffReport);
+            exportWorker.RunWorkerAsync();
         }
 
         //#################################################################################
