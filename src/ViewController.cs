@@ -972,18 +972,19 @@ namespace MsgViewer
                 }
 
                 // A single-file selection always replaces the table with exactly one row, numbered
-                // "1". The table is changed on the main thread, and only by the listing last started.
+                // "1". Size is the raw byte length, and the dates use the current culture's default
+                // format, in the headers' order: modified, created, accessed. The export headers say
+                // "Bytes" to match.
+                Table row = new Table("1", fileInfo.Name, strCnt, fileInfo.Length.ToString(),
+                    fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName);
+
+                // The table is changed on the main thread, and only by the listing last started.
                 BeginInvokeOnMainThread(() =>
                 {
                     if (sender == tableWorker)
                     {
                         tableDataSourceObj.TableList.Clear();
-
-                        // Size is the raw byte length, and the dates use the current culture's default
-                        // format, in the headers' order: modified, created, accessed. The export headers say
-                        // "Bytes" to match.
-                        tableDataSourceObj.TableList.Add(new Table("1", fileInfo.Name, strCnt, fileInfo.Length.ToString(),
-                            fileInfo.LastWriteTime.ToString(), fileInfo.CreationTime.ToString(), fileInfo.LastAccessTime.ToString(), fileInfo.FullName));
+                        tableDataSourceObj.TableList.Add(row);
                     }
                 });
 
