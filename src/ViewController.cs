@@ -569,11 +569,12 @@ namespace MsgViewer
                 {
                     string strFileName = url.Path;
                     string strFileName2 = strFileName;
+                    bool bAlreadyAdded = FindFileInInputList(strFileName);
 
                     // The "already exists" alert appears only when a single folder was chosen.
                     // With several folders selected, one already added is skipped without an
                     // alert, as Add Files does.
-                    if (FindFileInInputList(strFileName) == true && folderUrls.Length == 1)
+                    if (bAlreadyAdded && folderUrls.Length == 1)
                     {
                         // FillDataForTree runs on a worker thread, so every AppKit call (alerts,
                         // progress bar, footer, tree reload) is posted to the main thread rather
@@ -598,7 +599,7 @@ namespace MsgViewer
                         return;
                     }
 
-                    if (FindFileInInputList(strFileName) == true)
+                    if (bAlreadyAdded)
                     {
                         continue;
                     }
